@@ -10,7 +10,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using LiveUpdate;
 using Xunit;
 
 namespace LiveUpdate.Tests
@@ -84,7 +83,7 @@ namespace LiveUpdate.Tests
         /// and waits for the program it starts afterwards. Under Mono, Form1's updates of its window
         /// from its update thread can race the window's painting (Mono's Windows Forms is not
         /// thread-safe): the update then stops with an error in WmPaint or a native crash. Such a
-        /// run is tried again, three runs at most; any other failure fails at once.
+        /// run is ended and tried again, five runs at most; any other failure fails at once.
         /// </summary>
         private string RunUpdate(byte[] package, string md5)
         {
@@ -120,23 +119,21 @@ namespace LiveUpdate.Tests
                     update.Start();
                     update.BeginOutputReadLine();
                     update.BeginErrorReadLine();
-                    exited = update.WaitForExit(30000);
+                    Stopwatch waited = Stopwatch.StartNew();
+                    while (!(exited = update.WaitForExit(100)) && waited.ElapsedMilliseconds < 30000 && !RaceFailed(output))
+                    {
+                    }
                     if (!exited)
                     {
                         Process.GetProcessById(update.Id).Kill();
                     }
                     update.WaitForExit();
                 }
-                string text;
-                lock (output)
-                {
-                    text = output.ToString();
-                }
-                if (run < 3 && (text.Contains("Control.WmPaint") || text.Contains("Native Crash")))
+                if (run < 5 && RaceFailed(output))
                 {
                     continue;
                 }
-                Assert.True(exited, "LiveUpdate did not exit:\n" + text);
+                Assert.True(exited, "LiveUpdate did not exit:\n" + output);
                 break;
             }
             for (int i = 0; i < 100 && !File.Exists(marker); i++)
@@ -145,6 +142,15 @@ namespace LiveUpdate.Tests
             }
             Assert.True(File.Exists(marker), "the program to start afterwards was not started");
             return folder;
+        }
+
+        private static bool RaceFailed(StringBuilder output)
+        {
+            lock (output)
+            {
+                string text = output.ToString();
+                return text.Contains("Control.WmPaint") || text.Contains("Native Crash");
+            }
         }
 
         private static string[] Contents(string folder)
