@@ -18,8 +18,8 @@ namespace LiveUpdate
         private string _url;
         private string _md5;
         private string _startProcessPath;
-        private bool _cancelUpdate;
-        private bool _doneCancel;
+        private volatile bool _cancelUpdate;
+        private volatile bool _doneCancel;
         private Point mouseOff;//鼠标移动位置变量
         private bool leftFlag;//标签是否为左键
 
@@ -54,13 +54,13 @@ namespace LiveUpdate
             bool dlok = DownloadFile(_url, tempFile, progressBar1);
 
             //如果下载失败，则简单退出系统
-            if (!dlok)
+            if (!dlok && !this._doneCancel)
             {
                 ExitUpdate();
                 return;
             }
 
-            //如果取消更新，则直接退出
+            //如果取消更新，则直接返回，由取消更新的线程退出
             if (this._doneCancel) return;
 
             label1.Text = "正在验证更新包...";
@@ -166,8 +166,8 @@ namespace LiveUpdate
         /// <returns></returns>
         private bool IsDirectory(string file)
         {
-            FileInfo f = new FileInfo(file);
-            if (string.IsNullOrEmpty(f.Extension))
+            //zip中的文件夹以“/”结尾
+            if (file.EndsWith("/"))
             {
                 return true;
             }
@@ -234,10 +234,19 @@ namespace LiveUpdate
                 HttpWebResponse hwr = TryDeclareResponse(url, startPos);
                 if (hwr == null)
                 {
+                    fw.Close();
                     return false;
                 }
 
-                long totalLength = startPos + hwr.ContentLength;
+                //服务器不支持断点续传时，从头下载
+                if (startPos > 0 && hwr.StatusCode != HttpStatusCode.PartialContent)
+                {
+                    fw.SetLength(0);
+                    startPos = 0;
+                }
+
+                //服务器未告知大小时，总大小随已下载的大小增长
+                long totalLength = startPos + Math.Max(hwr.ContentLength, 0);
                 labFileSize.Text = ShowByteSize((int)totalLength);
                 //总大小
                 if (prog != null)
@@ -260,6 +269,15 @@ namespace LiveUpdate
                 while (osize > 0)
                 {
                     curPos = osize + curPos;
+                    if (curPos > totalLength)
+                    {
+                        totalLength = curPos;
+                        labFileSize.Text = ShowByteSize((int)totalLength);
+                        if (prog != null)
+                        {
+                            prog.Maximum = (int)totalLength;
+                        }
+                    }
 
                     TimeSpan sp = DateTime.Now - startTime;
                     if (sp.Seconds > 0)
@@ -399,8 +417,13 @@ namespace LiveUpdate
                 HttpWebResponse hw = (HttpWebResponse)hwr.GetResponse();
                 return hw;
             }
-            catch (WebException)
+            catch (WebException ex)
             {
+                //服务器已作答（如找不到文件）时重试无用
+                if (ex.Status == WebExceptionStatus.ProtocolError)
+                {
+                    throw;
+                }
                 return null;
             }
             catch (Exception ex)

@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace LiveUpdate.Tests
@@ -17,10 +18,19 @@ namespace LiveUpdate.Tests
     public class UpdateTests : IDisposable
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly string _marker;
+        private readonly string _script;
+
+        /// <summary>xdotool: waits for a message box, the one top-level window with a title that is not ASCII ("Form1" is)</summary>
+        private const string WaitForMessageBox = "search --sync --onlyvisible --maxdepth 1 --name \"[^ -~]\"";
 
         public UpdateTests()
         {
             Directory.CreateDirectory(_root);
+            _marker = Path.Combine(_root, "started");
+            _script = Path.Combine(_root, "start.sh");
+            File.WriteAllText(_script, "#!/bin/sh\necho started >> '" + _marker + "'\n");
+            Process.Start("chmod", "+x " + _script).WaitForExit();
         }
 
         public void Dispose()
@@ -31,13 +41,18 @@ namespace LiveUpdate.Tests
         [Fact]
         public void UpdateReplacesTheFolderContentsAndStartsTheProgram()
         {
-            byte[] package = Zip(new Dictionary<string, string> { { "a.txt", "new" }, { "dir/", null }, { "sub/b.txt", "b" } });
+            byte[] package = Zip(new Dictionary<string, string> { { "a.txt", "new" }, { "dir/", null }, { "sub/b.txt", "b" }, { "run", "r" } });
 
-            string folder = RunUpdate(package, Md5(package));
+            string folder;
+            using (PackageServer server = new PackageServer(package))
+            {
+                folder = RunUpdate(server.Url, Md5(package));
+            }
 
-            Assert.Equal(new[] { "a.txt", "dir", "sub", "sub/b.txt" }, Contents(folder));
+            Assert.Equal(new[] { "a.txt", "dir", "run", "sub", "sub/b.txt" }, Contents(folder));
             Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "a.txt")));
             Assert.Equal("b", File.ReadAllText(Path.Combine(folder, "sub/b.txt")));
+            Assert.Equal("r", File.ReadAllText(Path.Combine(folder, "run")));
         }
 
         [Fact]
@@ -45,7 +60,11 @@ namespace LiveUpdate.Tests
         {
             byte[] package = Zip(new Dictionary<string, string> { { "a.txt", "new" }, { "c.txt", "c" } });
 
-            string folder = RunUpdate(package, new string('0', 32));
+            string folder;
+            using (PackageServer server = new PackageServer(package))
+            {
+                folder = RunUpdate(server.Url, new string('0', 32));
+            }
 
             Assert.Equal(new[] { "a.txt" }, Contents(folder));
             Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "a.txt")));
@@ -68,6 +87,45 @@ namespace LiveUpdate.Tests
         }
 
         [Fact]
+        public void DownloadWithoutContentLengthCompletes()
+        {
+            byte[] package = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Range(0, 1000).Select(i => i + ",")));
+            string file = Path.Combine(_root, "new.zip");
+            bool done = false;
+            using (PackageServer server = new PackageServer(package, true))
+            using (Form1 form = new Form1("", server.Url, null))
+            {
+                ProgressBar progress = (ProgressBar)typeof(Form1).GetField("progressBar1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Thread download = new Thread(() => done = form.DownloadFile(server.Url, file, progress)) { IsBackground = true };
+                download.Start();
+                Assert.True(download.Join(10000), "the download stopped behind a message box");
+                Assert.True(done);
+            }
+            Assert.Equal(package, File.ReadAllBytes(file));
+        }
+
+        [Fact]
+        public void CancelWhileTheConnectionIsRetriedStartsTheProgramOnce()
+        {
+            using (Form1 form = new Form1("", FreeUrl(), _script))
+            {
+                Handle(form, "Form1_Load");
+                new Thread(() => Handle(form, "btCancel_Click")) { IsBackground = true }.Start();
+                Xdotool(WaitForMessageBox, "key Return");
+                AssertStartedOnce();
+            }
+        }
+
+        [Fact]
+        public void PackageNotFoundIsReportedWithoutRetryingAndTheProgramStillStarts()
+        {
+            using (PackageServer server = new PackageServer(null))
+            {
+                RunUpdate(server.Url, new string('0', 32), WaitForMessageBox, "key Return");
+            }
+        }
+
+        [Fact]
         public void EntriesOutsideTheFolderAreRefused()
         {
             MethodInfo isInsideFolder = typeof(Form1).GetMethod("IsInsideFolder", BindingFlags.NonPublic | BindingFlags.Static);
@@ -80,18 +138,15 @@ namespace LiveUpdate.Tests
 
         /// <summary>
         /// Runs LiveUpdate.exe as the main program does, from a program folder holding an old a.txt,
-        /// and waits for the program it starts afterwards. Under Mono, Form1's updates of its window
-        /// from its update thread can race the window's painting (Mono's Windows Forms is not
-        /// thread-safe): the update then stops with an error in WmPaint or a native crash. Such a
-        /// run is ended and tried again, five runs at most; any other failure fails at once.
+        /// gives it the user's xdotool steps, and checks that it starts the program afterwards, once.
+        /// Under Mono, Form1's updates of its window from its update thread can race the window's
+        /// painting (Mono's Windows Forms is not thread-safe): the update then stops with an error in
+        /// WmPaint or a native crash. Such a run is ended and tried again, five runs at most; any
+        /// other failure fails at once.
         /// </summary>
-        private string RunUpdate(byte[] package, string md5)
+        private string RunUpdate(string url, string md5, params string[] xdotool)
         {
             string folder = Path.Combine(_root, "app");
-            string marker = Path.Combine(_root, "started");
-            string script = Path.Combine(_root, "start.sh");
-            File.WriteAllText(script, "#!/bin/sh\necho started > '" + marker + "'\n");
-            Process.Start("chmod", "+x " + script).WaitForExit();
 
             for (int run = 1; ; run++)
             {
@@ -101,14 +156,13 @@ namespace LiveUpdate.Tests
                 }
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, "a.txt"), "old");
-                File.Delete(marker);
+                File.Delete(_marker);
                 StringBuilder output = new StringBuilder();
                 bool exited;
-                using (PackageServer server = new PackageServer(package))
                 using (Process update = new Process())
                 {
                     update.StartInfo = new ProcessStartInfo("mono",
-                        "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LiveUpdate.exe") + "\" " + md5 + " " + server.Url + " \"" + script + "\"");
+                        "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LiveUpdate.exe") + "\" " + md5 + " " + url + " \"" + _script + "\"");
                     update.StartInfo.WorkingDirectory = folder;
                     update.StartInfo.UseShellExecute = false;
                     update.StartInfo.RedirectStandardOutput = true;
@@ -119,6 +173,7 @@ namespace LiveUpdate.Tests
                     update.Start();
                     update.BeginOutputReadLine();
                     update.BeginErrorReadLine();
+                    Xdotool(xdotool);
                     Stopwatch waited = Stopwatch.StartNew();
                     while (!(exited = update.WaitForExit(100)) && waited.ElapsedMilliseconds < 30000 && !RaceFailed(output))
                     {
@@ -136,12 +191,46 @@ namespace LiveUpdate.Tests
                 Assert.True(exited, "LiveUpdate did not exit:\n" + output);
                 break;
             }
-            for (int i = 0; i < 100 && !File.Exists(marker); i++)
+            AssertStartedOnce();
+            return folder;
+        }
+
+        /// <summary>
+        /// Waits for the program to start afterwards, then a little longer for a second start.
+        /// </summary>
+        private void AssertStartedOnce()
+        {
+            for (int i = 0; i < 100 && !File.Exists(_marker); i++)
             {
                 Thread.Sleep(100);
             }
-            Assert.True(File.Exists(marker), "the program to start afterwards was not started");
-            return folder;
+            Thread.Sleep(300);
+            Assert.Single(File.ReadAllLines(_marker));
+        }
+
+        /// <summary>
+        /// Does what the user does, one xdotool command line a step, each given 10 seconds at most.
+        /// </summary>
+        private static void Xdotool(params string[] steps)
+        {
+            foreach (string step in steps)
+            {
+                using (Process user = Process.Start(new ProcessStartInfo("xdotool", step) { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    if (!user.WaitForExit(10000))
+                    {
+                        user.Kill();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Calls one of Form1's event handlers, as the window does.
+        /// </summary>
+        private static void Handle(Form1 form, string handler)
+        {
+            typeof(Form1).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
         }
 
         private static bool RaceFailed(StringBuilder output)
@@ -190,27 +279,35 @@ namespace LiveUpdate.Tests
         }
 
         /// <summary>
-        /// An update server on 127.0.0.1 that serves one package and answers Range requests.
+        /// A package address on 127.0.0.1 where nothing listens.
+        /// </summary>
+        private static string FreeUrl()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port + "/update.zip";
+        }
+
+        /// <summary>
+        /// An update server on 127.0.0.1 that serves one package (with its length, or chunked
+        /// without it) and answers Range requests; with no package, it answers 404.
         /// </summary>
         private sealed class PackageServer : IDisposable
         {
             private readonly HttpListener _listener = new HttpListener();
             public readonly List<string> Ranges = new List<string>();
-            public readonly string Url;
+            public readonly string Url = FreeUrl();
 
-            public PackageServer(byte[] package)
+            public PackageServer(byte[] package, bool chunked = false)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                _listener.Prefixes.Add(Url.Replace("update.zip", ""));
                 _listener.Start();
-                Url = "http://127.0.0.1:" + port + "/update.zip";
-                new Thread(() => Serve(package)) { IsBackground = true }.Start();
+                new Thread(() => Serve(package, chunked)) { IsBackground = true }.Start();
             }
 
-            private void Serve(byte[] package)
+            private void Serve(byte[] package, bool chunked)
             {
                 while (true)
                 {
@@ -223,6 +320,12 @@ namespace LiveUpdate.Tests
                     {
                         return;
                     }
+                    if (package == null)
+                    {
+                        context.Response.StatusCode = 404;
+                        context.Response.Close();
+                        continue;
+                    }
                     string range = context.Request.Headers["Range"];
                     int from = 0;
                     if (range != null)
@@ -231,7 +334,14 @@ namespace LiveUpdate.Tests
                         from = int.Parse(range.Substring("bytes=".Length).TrimEnd('-'));
                         context.Response.StatusCode = 206;
                     }
-                    context.Response.ContentLength64 = package.Length - from;
+                    if (chunked)
+                    {
+                        context.Response.SendChunked = true;
+                    }
+                    else
+                    {
+                        context.Response.ContentLength64 = package.Length - from;
+                    }
                     context.Response.OutputStream.Write(package, from, package.Length - from);
                     context.Response.Close();
                 }
