@@ -631,7 +631,7 @@ namespace LiveUpdate
         /// <summary>
         /// 解决窗体不能拖拽的问题
         /// </summary>
-        private void LoginForm_MouseDown(object sender, MouseEventArgs e)
+        private void Form1_MouseDown(object sender, MouseEventArgs e)
         {
             //判断左右按键是否被按下
             if (e.Button == MouseButtons.Left)
@@ -642,7 +642,7 @@ namespace LiveUpdate
             }
         }
         //鼠标移动事件
-        private void LoginForm_MouseMove(object sender, MouseEventArgs e)
+        private void Form1_MouseMove(object sender, MouseEventArgs e)
         {
             //左键按下
             if (leftFlag)
@@ -655,7 +655,7 @@ namespace LiveUpdate
             }
         }
         //鼠标抬起
-        private void LoginForm_MouseUp(object sender, MouseEventArgs e)
+        private void Form1_MouseUp(object sender, MouseEventArgs e)
         {
             if (leftFlag)
             {
