@@ -210,7 +210,7 @@ namespace LiveUpdate
         /// <param name="filename">文件名</param>
         /// <param name="prog">进度条progressBar</param>
         /// <returns></returns>
-        public bool DownloadFile(string url, string filename, System.Windows.Forms.ProgressBar prog)
+        public bool DownloadFile(string url, string filename, ProgressBar prog)
         {
             bool done = false;
             try
@@ -414,8 +414,7 @@ namespace LiveUpdate
             try
             {
                 HttpWebRequest hwr = DeclareRequest(url, startPos);
-                HttpWebResponse hw = (HttpWebResponse)hwr.GetResponse();
-                return hw;
+                return (HttpWebResponse)hwr.GetResponse();
             }
             catch (WebException ex)
             {
@@ -536,7 +535,7 @@ namespace LiveUpdate
             {
                 #region 尝试读取字节
 
-                osize = st.Read(by, 0, (int)by.Length);
+                osize = st.Read(by, 0, by.Length);
                 #endregion
             }
             catch (IOException ex)
@@ -592,8 +591,7 @@ namespace LiveUpdate
         /// <param name="second">秒</param>
         private string ShowTime(long second)
         {
-            DateTime est = DateTime.MinValue;
-            est = est.AddSeconds(second);
+            DateTime est = DateTime.MinValue.AddSeconds(second);
             TimeSpan span = est - DateTime.MinValue;
             return ShowTime(span);
         }
@@ -637,7 +635,7 @@ namespace LiveUpdate
             if (e.Button == MouseButtons.Left)
             {
                 //得到鼠标位置
-                mouseOff = new System.Drawing.Point(-e.X, -e.Y); ;
+                mouseOff = new Point(-e.X, -e.Y);
                 leftFlag = true; //标注左键按下
             }
         }
@@ -648,7 +646,7 @@ namespace LiveUpdate
             if (leftFlag)
             {
                 //得到鼠标移动位置
-                Point mouseSet = System.Windows.Forms.Control.MousePosition;
+                Point mouseSet = Control.MousePosition;
                 mouseSet.Offset(mouseOff.X, mouseOff.Y);  //设置移动后的位置
                 Location = mouseSet;
 
