@@ -43,11 +43,7 @@ namespace LiveUpdate.Tests
         {
             byte[] package = Zip(new Dictionary<string, string> { { "a.txt", "new" }, { "dir/", null }, { "sub/b.txt", "b" }, { "run", "r" } });
 
-            string folder;
-            using (PackageServer server = new PackageServer(package))
-            {
-                folder = RunUpdate(server.Url, Md5(package));
-            }
+            string folder = RunUpdate(package, Md5(package));
 
             Assert.Equal(new[] { "a.txt", "dir", "run", "sub", "sub/b.txt" }, Contents(folder));
             Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "a.txt")));
@@ -60,11 +56,7 @@ namespace LiveUpdate.Tests
         {
             byte[] package = Zip(new Dictionary<string, string> { { "a.txt", "new" }, { "c.txt", "c" } });
 
-            string folder;
-            using (PackageServer server = new PackageServer(package))
-            {
-                folder = RunUpdate(server.Url, new string('0', 32));
-            }
+            string folder = RunUpdate(package, new string('0', 32));
 
             Assert.Equal(new[] { "a.txt" }, Contents(folder));
             Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "a.txt")));
@@ -119,10 +111,7 @@ namespace LiveUpdate.Tests
         [Fact]
         public void PackageNotFoundIsReportedWithoutRetryingAndTheProgramStillStarts()
         {
-            using (PackageServer server = new PackageServer(null))
-            {
-                RunUpdate(server.Url, new string('0', 32), WaitForMessageBox, "key Return");
-            }
+            RunUpdate(null, new string('0', 32), WaitForMessageBox, "key Return");
         }
 
         [Fact]
@@ -138,13 +127,13 @@ namespace LiveUpdate.Tests
 
         /// <summary>
         /// Runs LiveUpdate.exe as the main program does, from a program folder holding an old a.txt,
-        /// gives it the user's xdotool steps, and checks that it starts the program afterwards, once.
-        /// Under Mono, Form1's updates of its window from its update thread can race the window's
-        /// painting (Mono's Windows Forms is not thread-safe): the update then stops with an error in
-        /// WmPaint or a native crash. Such a run is ended and tried again, five runs at most; any
-        /// other failure fails at once.
+        /// against a PackageServer of the package, gives it the user's xdotool steps, and checks that
+        /// it starts the program afterwards, once. Under Mono, Form1's updates of its window from its
+        /// update thread can race the window's painting (Mono's Windows Forms is not thread-safe): the
+        /// update then stops with an error in WmPaint or a native crash. Such a run is ended and tried
+        /// again, five runs at most; any other failure fails at once.
         /// </summary>
-        private string RunUpdate(string url, string md5, params string[] xdotool)
+        private string RunUpdate(byte[] package, string md5, params string[] xdotool)
         {
             string folder = Path.Combine(_root, "app");
 
@@ -159,10 +148,11 @@ namespace LiveUpdate.Tests
                 File.Delete(_marker);
                 StringBuilder output = new StringBuilder();
                 bool exited;
+                using (PackageServer server = new PackageServer(package))
                 using (Process update = new Process())
                 {
                     update.StartInfo = new ProcessStartInfo("mono",
-                        "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LiveUpdate.exe") + "\" " + md5 + " " + url + " \"" + _script + "\"");
+                        "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LiveUpdate.exe") + "\" " + md5 + " " + server.Url + " \"" + _script + "\"");
                     update.StartInfo.WorkingDirectory = folder;
                     update.StartInfo.UseShellExecute = false;
                     update.StartInfo.RedirectStandardOutput = true;
